@@ -1,0 +1,26 @@
+using System.Data;
+using System.Linq;
+using Xunit;
+
+namespace DaldaNix.Tests
+{
+	[Collection("Archive")]
+	public class FormTests
+	{
+		[Fact]
+		public void ConnectAndPickATableShowsItsRows()
+		{
+			using (formDManNet form = new formDManNet())
+			{
+				form.Show();
+				form.m_textConnection.Text = TestDatabase.Create();
+				form.m_buttonConnect.PerformClick();
+				Assert.Equal(new[] { "Cheap", "Labels", "Stock" }, form.m_listTables.Items.Cast<object>().Select(item => item.ToString()));
+
+				form.m_listTables.SelectedIndex = 1;
+				Assert.Equal(3, ((DataTable)form.m_gridData.DataSource).Rows.Count);
+				Assert.Equal("Apple", form.m_gridData.Rows[0].Cells["Name"].Value);
+			}
+		}
+	}
+}
