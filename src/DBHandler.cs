@@ -81,13 +81,14 @@ namespace DaldaNix
 			{
 				// The event fires before m_Table is replaced, so handlers still see the old table.
 				// Changing the table clears the selected filter name and text.
+				// The new table's filter goes back to its DefaultFilter.
 				if( value != m_Table )
 				{
 					OnTableChanged(EventArgs.Empty);
 
 					m_Table = value;
 					m_QueryName	 = "";
-					querystring = "";
+					QueryString = "";
 				}
 			}
 		}

@@ -1,11 +1,13 @@
 using System;
+using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 
 namespace DaldaNix
 {
 	/// <summary>
-	/// The main form: connects to a database and shows the rows of the picked table.
+	/// The main form: connects to a database and shows the rows of the picked table, narrowed by a
+	/// filter that can be saved under a name.
 	/// </summary>
 	public class formDManNet : Form
 	{
@@ -15,6 +17,11 @@ namespace DaldaNix
 		internal Button m_buttonConnect = new Button();
 		internal ListBox m_listTables = new ListBox();
 		internal DataGridView m_gridData = new DataGridView();
+		internal TextBox m_textFilter = new TextBox();
+		internal Button m_buttonApply = new Button();
+		internal ComboBox m_comboQueries = new ComboBox();
+		internal Button m_buttonSave = new Button();
+		internal Button m_buttonDelete = new Button();
 
 		public formDManNet()
 		{
@@ -29,7 +36,19 @@ namespace DaldaNix
 			m_buttonConnect.SetBounds(410, 4, 80, 23);
 			m_buttonConnect.Text = "Connect";
 			m_buttonConnect.Click += new EventHandler(buttonConnect_Click);
-			panelTop.Controls.AddRange(new Control[] { m_textConnection, m_buttonConnect });
+			m_textFilter.SetBounds(5, 33, 400, 20);
+			m_buttonApply.SetBounds(410, 32, 80, 23);
+			m_buttonApply.Text = "Apply";
+			m_buttonApply.Click += new EventHandler(buttonApply_Click);
+			m_comboQueries.SetBounds(500, 33, 120, 20);
+			m_comboQueries.SelectedIndexChanged += new EventHandler(comboQueries_SelectedIndexChanged);
+			m_buttonSave.SetBounds(625, 32, 70, 23);
+			m_buttonSave.Text = "Save";
+			m_buttonSave.Click += new EventHandler(buttonSave_Click);
+			m_buttonDelete.SetBounds(700, 32, 70, 23);
+			m_buttonDelete.Text = "Delete";
+			m_buttonDelete.Click += new EventHandler(buttonDelete_Click);
+			panelTop.Controls.AddRange(new Control[] { m_textConnection, m_buttonConnect, m_textFilter, m_buttonApply, m_comboQueries, m_buttonSave, m_buttonDelete });
 
 			m_listTables.Dock = DockStyle.Left;
 			m_listTables.SelectedIndexChanged += new EventHandler(listTables_SelectedIndexChanged);
@@ -54,7 +73,58 @@ namespace DaldaNix
 		private void listTables_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			m_DBHandler.Table = (Dravenex.Database.Table)m_listTables.SelectedItem;
+			m_textFilter.Text = m_DBHandler.QueryString;
+			ShowQueries();
 			ShowData();
+		}
+
+		private void buttonApply_Click(object sender, EventArgs e)
+		{
+			m_DBHandler.QueryString = m_textFilter.Text;
+			ShowData();
+		}
+
+		private void comboQueries_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (m_comboQueries.SelectedIndex < 0) return;
+			m_DBHandler.QueryName = (string)m_comboQueries.SelectedItem;
+			m_textFilter.Text = m_DBHandler.QueryString;
+			ShowData();
+		}
+
+		private void buttonSave_Click(object sender, EventArgs e)
+		{
+			if (m_DBHandler.Table == null) return;
+			// A name that exists has its filter replaced.
+			m_DBHandler.QueryName = m_comboQueries.Text;
+			m_DBHandler.QueryString = m_textFilter.Text;
+			m_DBHandler.SaveQuery();
+			ShowQueries();
+			ShowData();
+		}
+
+		private void buttonDelete_Click(object sender, EventArgs e)
+		{
+			if (m_DBHandler.Table == null) return;
+			m_DBHandler.DeleteQuery(m_DBHandler.DataBase.Name, m_DBHandler.TableName, m_comboQueries.Text);
+			m_DBHandler.QueryName = "";
+			m_textFilter.Text = "";
+			m_comboQueries.Text = "";
+			ShowQueries();
+			ShowData();
+		}
+
+		/// <summary>
+		/// Lists the names of the filters saved for the current connection and table.
+		/// </summary>
+		private void ShowQueries()
+		{
+			m_comboQueries.Items.Clear();
+			if (m_DBHandler.Table == null) return;
+			foreach (DataRow row in m_DBHandler.Queries)
+			{
+				m_comboQueries.Items.Add(row["QueryName"]);
+			}
 		}
 
 		private void ShowData()

@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Linq;
 using Dravenex.Database;
 using Xunit;
 
@@ -41,6 +44,92 @@ namespace DaldaNix.Tests
 
 			handler.QueryString = "Price <";
 			Assert.Equal(0, handler.DataTable.Rows.Count);
+		}
+	
+		private static string[] Names(DBHandler handler)
+		{
+			return handler.Queries.Select(row => (string)row["QueryName"]).ToArray();
+		}
+
+		[Fact]
+		public void SavedFiltersAreKeptForTheirConnectionAndTablePickedAndDeleted()
+		{
+			string connectionString = TestDatabase.Create();
+			DBHandler handler = Open(connectionString, "Labels");
+			handler.QueryName = "Cheap";
+			handler.QueryString = "Price < 3";
+			handler.SaveQuery();
+			handler.QueryName = "Apple";
+			handler.QueryString = "Name = 'Apple'";
+			handler.SaveQuery();
+
+			DBHandler restarted = Open(connectionString, "Labels");
+			Assert.Equal(new[] { "Cheap", "Apple" }, Names(restarted));
+			Assert.Empty(Names(Open(connectionString, "Stock")));
+			Assert.Empty(Names(Open(TestDatabase.Create(), "Labels")));
+
+			restarted.QueryName = "Cheap";
+			Assert.Equal(2, restarted.DataTable.Rows.Count);
+
+			restarted.DeleteQuery(restarted.DataBase.Name, "Labels", "Cheap");
+			Assert.Equal(new[] { "Apple" }, Names(restarted));
+			Assert.Equal(new[] { "Apple" }, Names(Open(connectionString, "Labels")));
+			restarted.DeleteQuery(restarted.DataBase.Name, "Labels", "Apple");
+		}
+
+		[Fact]
+		public void EmptyNamesAndFiltersAreNotArchivedAndAnUnknownNameGivesTheDefaultFilter()
+		{
+			DBHandler handler = Open(TestDatabase.Create(), "Labels");
+			handler.QueryString = "Price < 3";
+			handler.SaveQuery();
+			handler.QueryName = "Empty";
+			handler.QueryString = "";
+			handler.SaveQuery();
+			Assert.Empty(Names(handler));
+
+			handler.Table.DefaultFilter = "Price > 3";
+			handler.QueryName = "Unknown";
+			Assert.Equal(1, handler.DataTable.Rows.Count);
+		}
+
+		[Fact]
+		public void QuotesInTheConnectionTableAndFilterNames()
+		{
+			DBHandler handler = new DBHandler();
+			handler.DataBase = new DataBase("Data Source=" + Path.Combine(Path.GetTempPath(), "o'neil" + Guid.NewGuid().ToString("N") + ".db"));
+			handler.Table = new Table(handler.DataBase, "Bob's");
+			handler.QueryName = "Bob's cheap";
+			handler.QueryString = "Price < 3";
+			handler.SaveQuery();
+			Assert.Equal(new[] { "Bobs cheap" }, Names(handler));
+
+			handler.QueryName = "";
+			handler.QueryName = "Bob's cheap";
+			Assert.Equal("Price < 3", handler.QueryString);
+			handler.DeleteQuery(handler.DataBase.Name, handler.TableName, "Bob's cheap");
+			Assert.Empty(Names(handler));
+		}
+
+		[Fact]
+		public void TableChangedAndQueryChangedFireBeforeTheValueChanges()
+		{
+			DBHandler handler = Open(TestDatabase.Create(), "Labels");
+			Table labels = handler.Table;
+			handler.QueryString = "Price < 3";
+			string seen = null;
+			handler.TableChanged += (sender, e) => seen = handler.TableName;
+			handler.Table = handler.DataBase.Tables.Find(table => table.Name == "Stock");
+			Assert.Equal("Labels", seen);
+
+			handler.QueryChanged += (sender, e) => seen = handler.QueryName;
+			handler.QueryName = "First";
+			handler.QueryName = "Second";
+			Assert.Equal("First", seen);
+
+			// A table picked again shows all its rows, not the filter it had before.
+			handler.Table = labels;
+			Assert.Equal(3, handler.DataTable.Rows.Count);
 		}
 	}
 }
