@@ -64,7 +64,7 @@ namespace DaldaNix
 
 				foreach (DataColumn column in m_dsPrintJob.Columns)
 				{
-					if (column.ColumnName == "PrintColumnName")
+					if (column.ColumnName == PrintColumnName)
 					{
 						break;
 					}

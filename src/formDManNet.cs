@@ -7,11 +7,13 @@ namespace DaldaNix
 {
 	/// <summary>
 	/// The main form: connects to a database and shows the rows of the picked table, narrowed by a
-	/// filter that can be saved under a name.
+	/// filter that can be saved under a name, and prints the ticked rows as labels.
 	/// </summary>
 	public class formDManNet : Form
 	{
 		private DBHandler m_DBHandler = new DBHandler();
+		private Lppx2Manager m_Lppx2Manager = new Lppx2Manager();
+		private FormPrintSettings m_PrintSettings = new FormPrintSettings();
 
 		internal TextBox m_textConnection = new TextBox();
 		internal Button m_buttonConnect = new Button();
@@ -22,6 +24,8 @@ namespace DaldaNix
 		internal ComboBox m_comboQueries = new ComboBox();
 		internal Button m_buttonSave = new Button();
 		internal Button m_buttonDelete = new Button();
+		internal TextBox m_textPrinter = new TextBox();
+		internal Button m_buttonPrint = new Button();
 
 		public formDManNet()
 		{
@@ -48,7 +52,11 @@ namespace DaldaNix
 			m_buttonDelete.SetBounds(700, 32, 70, 23);
 			m_buttonDelete.Text = "Delete";
 			m_buttonDelete.Click += new EventHandler(buttonDelete_Click);
-			panelTop.Controls.AddRange(new Control[] { m_textConnection, m_buttonConnect, m_textFilter, m_buttonApply, m_comboQueries, m_buttonSave, m_buttonDelete });
+			m_textPrinter.SetBounds(500, 5, 195, 20);
+			m_buttonPrint.SetBounds(700, 4, 70, 23);
+			m_buttonPrint.Text = "Print";
+			m_buttonPrint.Click += new EventHandler(buttonPrint_Click);
+			panelTop.Controls.AddRange(new Control[] { m_textConnection, m_buttonConnect, m_textFilter, m_buttonApply, m_comboQueries, m_buttonSave, m_buttonDelete, m_textPrinter, m_buttonPrint });
 
 			m_listTables.Dock = DockStyle.Left;
 			m_listTables.SelectedIndexChanged += new EventHandler(listTables_SelectedIndexChanged);
@@ -127,9 +135,41 @@ namespace DaldaNix
 			}
 		}
 
+		/// <summary>
+		/// Shows the current table with the column "BoolForPrint", where rows are ticked for printing.
+		/// </summary>
 		private void ShowData()
 		{
-			m_gridData.DataSource = m_DBHandler.Table != null ? m_DBHandler.DataTable : null;
+			DataTable table = m_DBHandler.Table != null ? m_DBHandler.DataTable : null;
+			if (table != null && !table.Columns.Contains("BoolForPrint"))
+			{
+				DataColumn column = new DataColumn("BoolForPrint", typeof(bool));
+				column.DefaultValue = false;
+				table.Columns.Add(column);
+			}
+			m_gridData.DataSource = table;
+		}
+
+		private void buttonPrint_Click(object sender, EventArgs e)
+		{
+			m_gridData.EndEdit();
+			// Without the label design application its load-failure message has been shown.
+			if (m_Lppx2Manager.GetApplication() == null) return;
+			m_PrintSettings.PrinterName = m_textPrinter.Text;
+			if (m_PrintSettings.PrinterName != "")
+			{
+				m_Lppx2Manager.SwitchPrinter(m_PrintSettings.PrinterName);
+			}
+			NotUsedBatchPrint batchPrint = new NotUsedBatchPrint();
+			batchPrint.SetLppx2Manager(m_Lppx2Manager);
+			batchPrint.SetPrintJob((DataTable)m_gridData.DataSource);
+			batchPrint.Start();
+		}
+
+		protected override void OnFormClosed(FormClosedEventArgs e)
+		{
+			m_Lppx2Manager.QuitLppx2();
+			base.OnFormClosed(e);
 		}
 	}
 }

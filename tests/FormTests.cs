@@ -20,6 +20,7 @@ namespace DaldaNix.Tests
 				form.m_listTables.SelectedIndex = 1;
 				Assert.Equal(3, ((DataTable)form.m_gridData.DataSource).Rows.Count);
 				Assert.Equal("Apple", form.m_gridData.Rows[0].Cells["Name"].Value);
+				Assert.Equal(false, form.m_gridData.Rows[0].Cells["BoolForPrint"].Value);
 			}
 		}
 	}
