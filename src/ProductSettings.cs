@@ -60,9 +60,12 @@ namespace DaldaNix
 				try
 				{
 					XmlSerializer serializer = new XmlSerializer(typeof(ProductSettings));
-					TextReader reader = new StreamReader(PathName);
-					settings = (ProductSettings)serializer.Deserialize(reader);
-					reader.Close();
+					// The reader is closed even when the file cannot be deserialized, so Save can
+					// write it again.
+					using (TextReader reader = new StreamReader(PathName))
+					{
+						settings = (ProductSettings)serializer.Deserialize(reader);
+					}
 				}
 				catch (Exception)
 				{

@@ -14,6 +14,7 @@ namespace DaldaNix
 		private DBHandler m_DBHandler = new DBHandler();
 		private Lppx2Manager m_Lppx2Manager = new Lppx2Manager();
 		private FormPrintSettings m_PrintSettings = new FormPrintSettings();
+		private ProductSettings m_ProductSettings;
 
 		internal TextBox m_textConnection = new TextBox();
 		internal Button m_buttonConnect = new Button();
@@ -62,6 +63,22 @@ namespace DaldaNix
 			m_listTables.SelectedIndexChanged += new EventHandler(listTables_SelectedIndexChanged);
 			m_gridData.Dock = DockStyle.Fill;
 			Controls.AddRange(new Control[] { m_gridData, m_listTables, panelTop });
+
+			// The settings file is written with every part enabled when it is missing.
+			m_ProductSettings = ProductSettingsSerializer.Load();
+			if (m_ProductSettings == null)
+			{
+				m_ProductSettings = new ProductSettings();
+				ProductSettingsSerializer.Save(m_ProductSettings);
+			}
+			m_textConnection.Enabled = m_buttonConnect.Enabled = m_ProductSettings.AllowDbConnection;
+			m_listTables.Enabled = m_ProductSettings.AllowDbStructure;
+			m_gridData.AllowUserToAddRows = m_gridData.AllowUserToDeleteRows = m_ProductSettings.AllowDbEdit;
+			m_textFilter.Enabled = m_buttonApply.Enabled = m_comboQueries.Enabled = m_buttonSave.Enabled = m_buttonDelete.Enabled = m_ProductSettings.AllowDbQuery;
+			m_textPrinter.Enabled = m_buttonPrint.Enabled = m_ProductSettings.AllowDbPrint;
+
+			Font font = new PreferencesSettings().Font.GetFont();
+			if (font != null) m_gridData.Font = font;
 		}
 
 		[STAThread]
@@ -148,6 +165,11 @@ namespace DaldaNix
 				table.Columns.Add(column);
 			}
 			m_gridData.DataSource = table;
+			// Without AllowDbEdit only the print column can be changed.
+			foreach (DataGridViewColumn gridColumn in m_gridData.Columns)
+			{
+				gridColumn.ReadOnly = !m_ProductSettings.AllowDbEdit && gridColumn.Name != "BoolForPrint";
+			}
 		}
 
 		private void buttonPrint_Click(object sender, EventArgs e)

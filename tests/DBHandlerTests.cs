@@ -7,15 +7,15 @@ using Xunit;
 namespace DaldaNix.Tests
 {
 	/// <summary>
-	/// The saved filters are one archive for the machine, so every test that makes a DBHandler runs
-	/// in this collection.
+	/// The saved filters and the product settings are one file each for the machine, so every test
+	/// that makes a DBHandler or touches the settings runs in this collection.
 	/// </summary>
-	[CollectionDefinition("Archive")]
-	public class ArchiveCollection
+	[CollectionDefinition("Files")]
+	public class FilesCollection
 	{
 	}
 
-	[Collection("Archive")]
+	[Collection("Files")]
 	public class DBHandlerTests
 	{
 		private static DBHandler Open(string connectionString, string tableName)

@@ -1,10 +1,11 @@
 using System.Data;
+using System.IO;
 using System.Linq;
 using Xunit;
 
 namespace DaldaNix.Tests
 {
-	[Collection("Archive")]
+	[Collection("Files")]
 	public class FormTests
 	{
 		[Fact]
@@ -21,6 +22,31 @@ namespace DaldaNix.Tests
 				Assert.Equal(3, ((DataTable)form.m_gridData.DataSource).Rows.Count);
 				Assert.Equal("Apple", form.m_gridData.Rows[0].Cells["Name"].Value);
 				Assert.Equal(false, form.m_gridData.Rows[0].Cells["BoolForPrint"].Value);
+			}
+		}
+	
+		[Fact]
+		public void StartsWithTheProductSettingsOrWritesThem()
+		{
+			File.Delete(ProductSettings.FileName);
+			try
+			{
+				using (formDManNet form = new formDManNet())
+				{
+					Assert.True(form.m_buttonPrint.Enabled);
+				}
+				ProductSettings settings = ProductSettingsSerializer.Load();
+				settings.AllowDbPrint = false;
+				ProductSettingsSerializer.Save(settings);
+				using (formDManNet form = new formDManNet())
+				{
+					Assert.False(form.m_buttonPrint.Enabled);
+					Assert.True(form.m_buttonConnect.Enabled);
+				}
+			}
+			finally
+			{
+				File.Delete(ProductSettings.FileName);
 			}
 		}
 	}
