@@ -64,7 +64,6 @@ namespace LabelManager2
 		public Document Add(string FileName)
 		{
 			ActiveDocument = new Document();
-			ActiveDocument.Name = FileName;
 			return ActiveDocument;
 		}
 
@@ -94,7 +93,6 @@ namespace LabelManager2
 
 	public class Document
 	{
-		public string Name;
 		public Printer Printer = new Printer();
 
 		/// <summary>
