@@ -226,7 +226,7 @@ namespace DaldaNix
 				FileInfo fi = new FileInfo(folder + "\\QueryStringArchive.xsd");
 				// The XML is only read when the schema file exists. If the schema is missing, fi
 				// still refers to the absent .xsd, so a new empty table and schema are created and
-				// any existing .xml is overwritten.
+				// any existing .xml is overwritten. A schema whose .xml is missing is made again.
 				if (fi.Exists) 
 				{
 					dsQueries.ReadXmlSchema(fi.FullName);
@@ -239,6 +239,7 @@ namespace DaldaNix
 				}
 				else
 				{
+					dsQueries = new DataSet();
 					dtQueries = dsQueries.Tables.Add("QueryStringArchive");
 					DataColumn col;
 
@@ -269,8 +270,17 @@ namespace DaldaNix
 
 			catch(Exception e)
 			{
-				// A failure here leaves dtQueries unset, and later lookups depend on it.
+				// After a failure the archive starts empty, and a later add or delete writes it over
+				// the file.
 				System.Windows.Forms.MessageBox.Show(e.Message);
+				if (dtQueries == null)
+				{
+					dtQueries = new DataSet().Tables.Add("QueryStringArchive");
+					dtQueries.Columns.Add("ConName");
+					dtQueries.Columns.Add("TableName");
+					dtQueries.Columns.Add("QueryName");
+					dtQueries.Columns.Add("QueryString");
+				}
 			}
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Dravenex.Database;
 using Xunit;
 
@@ -75,6 +76,30 @@ namespace DaldaNix.Tests
 			Assert.Equal(new[] { "Apple" }, Names(restarted));
 			Assert.Equal(new[] { "Apple" }, Names(Open(connectionString, "Labels")));
 			restarted.DeleteQuery(restarted.DataBase.Name, "Labels", "Apple");
+		}
+
+		[Fact]
+		public void AnArchiveWhoseDataFileIsMissingIsMadeAgain()
+		{
+			string archive = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Dravenex", "DMan", "QueryStringArchive.xml");
+			new DBHandler();
+			string kept = File.ReadAllText(archive);
+			File.Delete(archive);
+			try
+			{
+				// An error message that the handler shows is closed, so that the test fails rather than waits.
+				Timer timer = new Timer();
+				timer.Tick += (sender, e) => Application.OpenForms[0].Close();
+				timer.Start();
+				DBHandler handler = Open(TestDatabase.Create(), "Labels");
+				timer.Dispose();
+				Assert.True(File.Exists(archive));
+				Assert.Empty(Names(handler));
+			}
+			finally
+			{
+				File.WriteAllText(archive, kept);
+			}
 		}
 
 		[Fact]
