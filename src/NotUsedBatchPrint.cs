@@ -47,47 +47,52 @@ namespace DaldaNix
 				return false;
 			}
 
-			// The variables come back as a two-dimensional array: index 0 holds the name and index
-			// 1 the value. Values are filled in place and written back for each row.
-			Array variables = (Array)document.ReadVariables(LabelManager2.enumDataSource.lppxAllVariables);
-			if (variables == null)
+			try
 			{
-				return false;
-			}
-
-			int variableCount = variables.GetLength(0);
-
-			foreach (DataRow row in m_dsPrintJob.Rows)
-			{
-				// The print column must hold a non-null bool, or the cast throws.
-				if (!(bool)row[PrintColumnName]) continue;
-
-				foreach (DataColumn column in m_dsPrintJob.Columns)
+				// The variables come back as a two-dimensional array: index 0 holds the name and index
+				// 1 the value. Values are filled in place and written back for each row.
+				Array variables = (Array)document.ReadVariables(LabelManager2.enumDataSource.lppxAllVariables);
+				if (variables == null)
 				{
-					if (column.ColumnName == PrintColumnName)
-					{
-						break;
-					}
-
-					for (int index = 0; index < variableCount; index++)
-					{
-						string variableName = (string)variables.GetValue(index, 0);
-						// Names are matched without regard to case.
-						if (variableName.ToUpper() == column.ColumnName.ToUpper())
-						{
-							string value = row[column.ColumnName].ToString();
-							variables.SetValue(value, index, 1);
-						}
-					}
+					return false;
 				}
 
-				document.WriteVariables(variables);
-				// One copy is printed for each selected row. Values from the previous row stay in
-				// variables that have no matching column.
-				document.PrintDocument(1);
-			}
+				int variableCount = variables.GetLength(0);
 
-			Marshal.ReleaseComObject(document);
+				foreach (DataRow row in m_dsPrintJob.Rows)
+				{
+					// The print column must hold a non-null bool, or the cast throws.
+					if (!(bool)row[PrintColumnName]) continue;
+
+					foreach (DataColumn column in m_dsPrintJob.Columns)
+					{
+						if (column.ColumnName == PrintColumnName)
+						{
+							continue;
+						}
+
+						for (int index = 0; index < variableCount; index++)
+						{
+							string variableName = (string)variables.GetValue(index, 0);
+							// Names are matched without regard to case.
+							if (variableName.ToUpper() == column.ColumnName.ToUpper())
+							{
+								string value = row[column.ColumnName].ToString();
+								variables.SetValue(value, index, 1);
+							}
+						}
+					}
+
+					document.WriteVariables(variables);
+					// One copy is printed for each selected row. Values from the previous row stay in
+					// variables that have no matching column.
+					document.PrintDocument(1);
+				}
+			}
+			finally
+			{
+				Marshal.ReleaseComObject(document);
+			}
 			return true;
 		}
 
