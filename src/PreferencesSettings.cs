@@ -24,11 +24,6 @@ namespace DaldaNix
 			UpdateViewWhenPrinting = true;
 			UpdateViewWhenRecordChange = true;
 
-			// This ResourceManager is created but never read in this method.
-			System.Resources.ResourceManager resources
-				= new System.Resources.ResourceManager(typeof(formDManNet));
-
-
 			Font = new FontSettings();
 			Font.Name = "Microsoft Sans Serif";
 			Font.Size = 8.25F;
