@@ -197,8 +197,7 @@ namespace DaldaNix
 				// match stored rows.
 				strFilter = strFilter.Replace("#TableName#", this.TableName.Replace("'","&quote"));
 				// Select the rows
-				DataRow[] drQueries = dtQueries.Select(strFilter);
-				return drQueries;
+				return dtQueries.Select(strFilter);
 			}
 		}
 
@@ -361,8 +360,7 @@ namespace DaldaNix
 			// If duplicates exist, the first match wins.
 			if ( drQueries.GetLength(0) > 0)
 			{
-				DataRow dr = drQueries[0];
-				return dr;
+				return drQueries[0];
 			}
 			return null;
 		}
@@ -416,7 +414,7 @@ namespace DaldaNix
 		}
 		public int Add(TableSvg value)
 		{
-			return this.List.Add((object)value);
+			return this.List.Add(value);
 		}
 	}
 		#endregion

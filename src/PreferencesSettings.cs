@@ -56,8 +56,7 @@ namespace DaldaNix
 			if( Size > 0 )
 			{
 				// new Byte() passes character set 0, and false means the font is not vertical.
-				Font f = new Font(Name, Size, style, Unit, new Byte(), false);
-				return f;
+				return new Font(Name, Size, style, Unit, new Byte(), false);
 			}
 			else{
 				return null;
