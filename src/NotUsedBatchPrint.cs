@@ -9,14 +9,14 @@ namespace DaldaNix
 	/// </summary>
 	public class NotUsedBatchPrint
 	{
-		private DataTable m_dsPrintJob;
+		private DataTable m_dtPrintJob;
 		private Lppx2Manager m_Lppx2Manager;
 		private LabelManager2.Application CsApp;
 		private string PrintColumnName = "BoolForPrint";
 
 		public NotUsedBatchPrint()
 		{
-			m_dsPrintJob = null;
+			m_dtPrintJob = null;
 		}
 
 		~NotUsedBatchPrint()
@@ -28,15 +28,15 @@ namespace DaldaNix
 			m_Lppx2Manager = Lppx2Manager;
 		}
 
-		public void SetPrintJob(DataTable dsPrintJob)
+		public void SetPrintJob(DataTable dtPrintJob)
 		{
-			m_dsPrintJob = dsPrintJob;
+			m_dtPrintJob = dtPrintJob;
 		}
 
 		public bool Start()
 		{
 			CsApp = m_Lppx2Manager.GetApplication();
-			if (CsApp == null || m_dsPrintJob == null)
+			if (CsApp == null || m_dtPrintJob == null)
 			{
 				return false;
 			}
@@ -59,12 +59,12 @@ namespace DaldaNix
 
 				int variableCount = variables.GetLength(0);
 
-				foreach (DataRow row in m_dsPrintJob.Rows)
+				foreach (DataRow row in m_dtPrintJob.Rows)
 				{
 					// The print column must hold a non-null bool, or the cast throws.
 					if (!(bool)row[PrintColumnName]) continue;
 
-					foreach (DataColumn column in m_dsPrintJob.Columns)
+					foreach (DataColumn column in m_dtPrintJob.Columns)
 					{
 						if (column.ColumnName == PrintColumnName)
 						{
