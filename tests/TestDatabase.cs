@@ -13,9 +13,9 @@ namespace DaldaNix.Tests
 		/// A new file with the tables Labels (three rows, two under a price of 3) and Stock, and
 		/// the view Cheap. Returns its connection string.
 		/// </summary>
-		public static string Create(string prefix = "labels")
+		public static string Create()
 		{
-			string connectionString = "Data Source=" + Path.Combine(Path.GetTempPath(), prefix + Guid.NewGuid().ToString("N") + ".db");
+			string connectionString = "Data Source=" + Path.Combine(Path.GetTempPath(), "labels" + Guid.NewGuid().ToString("N") + ".db");
 			Execute(connectionString, "CREATE TABLE Labels (Code TEXT, Name TEXT, Price REAL)");
 			Execute(connectionString, "CREATE TABLE Stock (Code TEXT, Quantity INTEGER)");
 			Execute(connectionString, "CREATE VIEW Cheap AS SELECT * FROM Labels WHERE Price < 3");
